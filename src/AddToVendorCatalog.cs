@@ -10,12 +10,6 @@ namespace Welririx.Inventory.VendorPartCatalog
 	using Welririx.Core.Business;
 	using Welririx.UI.Web;
 	using Welririx.UI.Web.Controls;
-	using Welririx.Core.Ifm;
-	using Welririx.Json;
-	using Welririx.Core.Messaging;
-	using Welririx.Data;
-	using Welririx.Core.System.Services;
-	using Welririx.Common.DataManagement;
 
 	/// <summary>
 	/// Summary description for AddToVendorCatalog.

@@ -4,7 +4,6 @@ namespace Welririx.Inventory.VendorPartCatalog
 	using Welririx.Core;
 	using Welririx.Core.Business;
 	using Welririx.Core.Data;
-	using Welririx.Core.Messaging;
 	using Welririx.Search;
 	using Welririx.UI.Web.Controls;
 	using Welririx.UI.Web.Events;
@@ -76,7 +75,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 		{
 			Result result = Result.Success;
 
-			string manufacturerCode = (string) this.GetControlValContaining("ebMfrCode");
+			string manufacturerCode = (string) this.GetControlValueContaining("ebMfrCode");
 
 			string appletId =  "Welririx.Resources.ManufacturerPopupApplet";
 			EventDelegate onCloseDelegate =  new EventDelegate(this.OnManufacturerPopupClosed);

@@ -4,11 +4,9 @@ namespace Welririx.Inventory.VendorPartCatalog
 	using Welririx.Core.Data;
 	using Welririx.Core;
 	using Welririx.Core.Business;
-	using Welririx.Core.AccessControl;
 	using Welririx.UI.Web.Controls;
 	using Welririx.UI.Web.Events;
 	using Welririx.UI.Web;		
-	using Welririx.Core.Ifm;
 
 	/// <summary>
 	/// Vendor Catalog Infoviewer Applet for page handling.
@@ -452,7 +450,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 		{
 			Result result = Result.Success;
 
-			string vendorCode = (string) this.GetControlValContaining("ebVendor");
+			string vendorCode = (string) this.GetControlValueContaining("ebVendor");
 
 
 			string appletId =  "Welririx.Resources.VendorPopupApplet";

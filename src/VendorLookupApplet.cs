@@ -7,7 +7,6 @@ using Welririx.Core.Data;
 using Welririx.Core.Business;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
-using Welririx.Security;
 using Welririx.Search;
 
 
@@ -302,7 +301,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 		public Result OnVendorPopup() 
 		{
 			Result myResult = Result.Success;
-			string nvcNounOpen = (string)GetControlValContaining("ebVendor");
+			string nvcNounOpen = (string)GetControlValueContaining("ebVendor");
 
 			myResult = CallChildApplet("Welririx.Resources.VendorPopupApplet", new EventDelegate(OnVendorPopupClosed),  nvcNounOpen);
 			return myResult;

@@ -2,7 +2,6 @@ using System;
 using Welririx.Core;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.Security;
 using Welririx.Search;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
@@ -196,7 +195,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 		public Result OnVendorPopup() 
 		{
 			Result myResult = Result.Success;
-			string nvcNounOpen = (string)GetControlValContaining("ebVendor");
+			string nvcNounOpen = (string)GetControlValueContaining("ebVendor");
 
 			myResult = CallChildApplet("Welririx.Resources.VendorPopupApplet", new EventDelegate(OnVendorPopupClosed),  nvcNounOpen);
 			return myResult;

@@ -4,7 +4,6 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Window;
 using Welririx.Resources;
 using Welririx.UI.Web.Events;
 
@@ -419,7 +418,7 @@ namespace Welririx.Inventory.VendorPartCatalog
         public Result OnVendorPopup()
         {
             Result result = Result.Success;
-            string co = (string)GetControlValContaining("ebVendor");
+            string co = (string)GetControlValueContaining("ebVendor");
             result = CallChildApplet("Welririx.Resources.VendorPopupApplet", new EventDelegate(OnVendorPopupClosed), co);
             return result;
         }

@@ -3,7 +3,7 @@
 # With --sample it also loads the sample data (stubs/sample-data.sql). Run as root.
 set -e
 cd "$(dirname "$0")/.."
-pg_ctlcluster 15 main start 2>/dev/null || true
+pg_ctlcluster 15 main start >/dev/null 2>&1 || true
 sql() { su postgres -c "psql -tAc \"$1\""; }
 sql "select 1 from pg_roles where rolname = 'welririx'" | grep -q 1 || sql "create role welririx login password 'welririx'"
 sql "select 1 from pg_database where datname = 'welririx'" | grep -q 1 || sql "create database welririx owner welririx"

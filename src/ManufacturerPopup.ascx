@@ -1,0 +1,5 @@
+<%@ Control Language="C#" %>
+<%@ Register TagPrefix="w" Namespace="Welririx.UI.Web.Controls" Assembly="Welririx.Platform" %>
+<w:EditBox ID="SearchEdit_ebCode" Caption="Manufacturer" SearchField="Manufacturer.Code" runat="server" />
+<w:Grid ID="gdResults" Collection="Welririx.Inventory.ManufacturerCollection" Columns="Code,Name" Selectable="true" runat="server" />
+<w:TextButton Command="Cancel" Text="Cancel" runat="server" />
