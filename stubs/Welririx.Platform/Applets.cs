@@ -73,9 +73,16 @@ namespace Welririx.UI.Web
 			}
 		}
 
-		/// <summary>Creates an applet by its ID, runs SetDefaultValues and the InitView that fits args.</summary>
+		/// <summary>Creates an applet by its ID, runs SetDefaultValues and the InitView that fits args;
+		/// a child that the parent has open already is shown again with the InitView that fits args.</summary>
 		public Result Start(string appletId, VisualApplet parent, EventDelegate onClose, object[] args)
 		{
+			VisualApplet open = Applets.Values.FirstOrDefault(a => parent != null && a.Parent == parent && a.VContext.Moniker.MonikerName == appletId);
+			if (open != null)
+			{
+				open.ParentDelegate = onClose;
+				return open.Begin(args ?? new object[0], false);
+			}
 			VisualApplet applet = (VisualApplet)Activator.CreateInstance(ServerApplication.FindType(appletId));
 			string id = (++next).ToString(CultureInfo.InvariantCulture);
 			applet.VContext.InstanceId = id;
@@ -84,10 +91,7 @@ namespace Welririx.UI.Web
 			applet.Parent = parent;
 			applet.ParentDelegate = onClose;
 			Applets[id] = applet;
-			Result result = applet.Begin(args ?? new object[0]);
-			if (Front == applet && applet.Views.Count == 0)
-				Front = parent;
-			return result;
+			return applet.Begin(args ?? new object[0], true);
 		}
 
 		internal void Close(VisualApplet applet)
@@ -143,9 +147,9 @@ namespace Welririx.UI.Web
 		protected virtual Result DeleteGridRows(GridState gs, string comp) { return Result.Success; }
 		public virtual Result DefaultSelectRule() { return Result.Success; }
 
-		internal Result Begin(object[] args)
+		internal Result Begin(object[] args, bool defaults)
 		{
-			Result result = SetDefaultValues();
+			Result result = defaults ? SetDefaultValues() : Result.Success;
 			MethodInfo initView = GetType().GetMethods().FirstOrDefault(m => m.Name == "InitView" && Fits(m.GetParameters(), args));
 			if (result.IsSuccess && initView != null)
 				result = (Result)initView.Invoke(this, args);

@@ -31,7 +31,7 @@ namespace Welririx.Core.Business
 		{
 			DataSet data = null;
 			Result result = DataServices.ExecSQL(Provider, sql, parameters, ref data);
-			rows = result.IsSuccess ? data.Tables[0].Rows : null;
+			rows = result.IsSuccess && data.Tables.Count > 0 ? data.Tables[0].Rows : null;
 			return result;
 		}
 	}

@@ -125,11 +125,12 @@ namespace Welririx.UI.Web.Controls
 	}
 
 	/// <summary>A page of an applet (query string "app"): hands the posted values to the applet,
-	/// runs the posted command or InitialLoad, then shows the window in front.</summary>
+	/// runs the posted command or InitialLoad, then shows the window that it brought to the front.</summary>
 	public class Page : System.Web.UI.Page, IRequiresSessionState
 	{
 		VisualApplet applet;
 		bool redirected;
+		string front;
 
 		public Page() { EnableViewState = false; }
 
@@ -176,6 +177,7 @@ namespace Welririx.UI.Web.Controls
 				Go(AppletSession.StartUrl);
 				return;
 			}
+			front = applet.Session.FrontUrl;
 			bool post = Request.HttpMethod == "POST";
 			Collect(post ? Request.Form : null);
 			string command = post ? Request.Form.AllKeys.FirstOrDefault(k => k != null && k.StartsWith("__cmd:")) : null;
@@ -204,11 +206,12 @@ namespace Welririx.UI.Web.Controls
 			AppletSession session = applet.Session;
 			if (session.Applets.ContainsValue(applet))
 				applet.Leave();
-			if (session.FrontUrl != Request.RawUrl)
+			if (!session.Applets.ContainsValue(applet) || session.FrontUrl != front && session.FrontUrl != Request.RawUrl)
 			{
 				Go(session.FrontUrl);
 				return;
 			}
+			session.Front = applet;
 			Collect(null);
 			foreach (IValueControl control in applet.VContext.Fields.Values.Cast<IValueControl>().ToList())
 				control.Show(applet);

@@ -1,0 +1,3 @@
+<%@ Control Language="C#" %>
+<%@ Register TagPrefix="w" Namespace="Welririx.UI.Web.Controls" Assembly="Welririx.Platform" %>
+<w:HTMLComments ID="HTMLComments" Bind="VendorCatalog.Comments" runat="server" />

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+No discounts are recorded for this vendor part.
