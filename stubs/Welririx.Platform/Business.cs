@@ -23,7 +23,6 @@ namespace Welririx.Core.Business
 	public abstract class Component
 	{
 		internal DataProvider Provider;
-		internal User User;
 
 		public DataProvider GetProvider() { return Provider; }
 
@@ -101,7 +100,7 @@ namespace Welririx.Core.Business
 			BusinessComponent reference;
 			if (!references.TryGetValue(property, out reference))
 			{
-				reference = new T { Provider = Provider, User = User };
+				reference = new T { Provider = Provider };
 				references[property] = reference;
 				object key = Values[ColumnOf(property)];
 				if (key != null && !(key is DBNull))
@@ -119,7 +118,7 @@ namespace Welririx.Core.Business
 			ComponentCollection collection;
 			if (!children.TryGetValue(property, out collection))
 			{
-				collection = new T { Provider = Provider, User = User, Parent = this };
+				collection = new T { Provider = Provider, Parent = this };
 				children[property] = collection;
 				if (KeyValue != null)
 					collection.Load();
@@ -309,7 +308,6 @@ namespace Welririx.Core.Business
 		{
 			BusinessComponent item = (BusinessComponent)Activator.CreateInstance(itemType);
 			item.Provider = Provider;
-			item.User = User;
 			return item;
 		}
 

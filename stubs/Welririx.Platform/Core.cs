@@ -87,7 +87,6 @@ namespace Welririx.Core
 			Component comp = (Component)Activator.CreateInstance(FindType(typeName));
 			Component owner = parent as Component;
 			comp.Provider = owner != null ? owner.Provider : new DataProvider();
-			comp.User = user;
 			return comp;
 		}
 	}
