@@ -207,12 +207,18 @@ namespace Welririx.Core.Business
 			return Result.Success;
 		}
 
+		/// <summary>The columns that Add and Update write: every value held but the key.</summary>
+		List<string> WrittenColumns()
+		{
+			return Values.Keys.Cast<string>().Where(c => c != KeyColumn.ToLowerInvariant()).ToList();
+		}
+
 		public Result Add()
 		{
 			Result result = ResolveReferences();
 			if (result.HasFailed)
 				return result;
-			List<string> columns = Values.Keys.Cast<string>().Where(c => c != KeyColumn.ToLowerInvariant()).ToList();
+			List<string> columns = WrittenColumns();
 			DataRowCollection rows;
 			result = Query("insert into " + Table + " (" + string.Join(", ", columns) + ") values ("
 				+ string.Join(", ", columns.Select(c => "@" + c)) + ") returning " + KeyColumn,
@@ -231,7 +237,7 @@ namespace Welririx.Core.Business
 			Result result = ResolveReferences();
 			if (result.HasFailed)
 				return result;
-			List<string> columns = Values.Keys.Cast<string>().Where(c => c != KeyColumn.ToLowerInvariant()).ToList();
+			List<string> columns = WrittenColumns();
 			Dictionary<string, object> parameters = columns.ToDictionary(c => c, c => Values[c]);
 			parameters["key"] = KeyValue;
 			DataRowCollection rows;
