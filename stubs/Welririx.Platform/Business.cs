@@ -64,7 +64,11 @@ namespace Welririx.Core.Business
 		protected virtual string[] LoadFields { get { return new string[0]; } }
 		/// <summary>What AddUnique compares; the key by default.</summary>
 		protected internal virtual object UniqueKey { get { return KeyValue; } }
-		internal object KeyValue { get { return Values[KeyColumn.ToLowerInvariant()]; } }
+		internal object KeyValue
+		{
+			get { return Values[KeyColumn.ToLowerInvariant()]; }
+			set { Values[KeyColumn.ToLowerInvariant()] = value; }
+		}
 
 		public bool ProcessCollectionsRecursively { get; set; }
 
@@ -105,7 +109,7 @@ namespace Welririx.Core.Business
 				object key = Values[ColumnOf(property)];
 				if (key != null && !(key is DBNull))
 				{
-					reference.Values[reference.KeyColumn.ToLowerInvariant()] = key;
+					reference.KeyValue = key;
 					reference.LoadByKey();
 				}
 			}
@@ -225,7 +229,7 @@ namespace Welririx.Core.Business
 				columns.ToDictionary(c => c, c => Values[c]), out rows);
 			if (result.IsSuccess)
 			{
-				Values[KeyColumn.ToLowerInvariant()] = rows[0][0];
+				KeyValue = rows[0][0];
 				if (ProcessCollectionsRecursively)
 					result = WriteChildren(true);
 			}
