@@ -76,9 +76,9 @@ namespace Welririx.Inventory.VendorPartCatalog
             try
             {
                 result = base.SetDefaultValues();
-                // The catalog component is created only once per component list; later calls reuse
-                // it along with any attached manufacturer parts.
-                if (result.IsSuccess && CompList.GetByID(m_VENDORCATALOG) == null)
+                // A new catalog component replaces any earlier one, so a restarted entry does not
+                // carry over the previous entry's fields, key or attached manufacturer parts.
+                if (result.IsSuccess)
                 {
                     IVendorCatalog col = (IVendorCatalog)ServerApplication.NewComponent("Welririx.Inventory.VendorCatalog", null, CurrentUser);
                     if (col != null)
@@ -319,9 +319,9 @@ namespace Welririx.Inventory.VendorPartCatalog
                                     xrefComp.AddedBy = CurrentUser.Employee.ToString();
                                     xrefComp.AddedDateTime = DateTime.Now;
                                 }
-                                // Each row overwrites result, so the grid refresh depends only on
-                                // the last row added.
-                                result = comp.VendorParts.AddUnique(xrefComp);
+                                // A row that fails to add is kept in result, so the grid is not
+                                // refreshed.
+                                result += comp.VendorParts.AddUnique(xrefComp);
                             }
 
                             if (result.IsSuccess)

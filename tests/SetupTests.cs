@@ -121,6 +121,7 @@ namespace Welririx.Inventory.Tests
 		{
 			Save("P-100", "ACME", "A-1").Press("RestartProcess");
 			Assert.Contains("/AddToVendorCatalog.aspx?app=", browser.Url);
+			Assert.Equal("", browser.Value("ebVendorPartNumber"));
 			Save("P-200", "GLOBAL", "G-1");
 			Assert.Contains("Vendor Part Number: G-1", browser.Text);
 			Assert.Equal(2, Database.Count("Inventory.PRTVENCT"));
