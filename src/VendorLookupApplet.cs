@@ -190,7 +190,7 @@ namespace Welririx.Inventory.VendorPartCatalog
                         RefreshGrid();
                     }
                     else
-                        MyResult = myVendorCatalog.RollBackTransaction();
+                        MyResult += myVendorCatalog.RollBackTransaction();
 				}
 			}
 			return MyResult;
