@@ -63,9 +63,9 @@ namespace Welririx.Inventory.VendorPartCatalog
 			}
 			catch(Exception e)
 			{
-				// On an exception the error box is shown and the result stays Success, so the
-				// caller cannot see the failure.
+				// On an exception the error box is shown and the search answers a failure.
 				OpenErrorBox(e);
+				result = new Result(30107, ResultSeverity.Error, "Error searching in manufacturer part lookup applet", e);
 			}
 			return result;
 		}

@@ -89,6 +89,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 			catch (Exception x)
 			{
 				OpenErrorBox(x);
+				result = new Result(30107, ResultSeverity.Error, "Error setting default values in vendor catalog info viewer applet", x);
 			}	
 			return result;
 		}
@@ -157,6 +158,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 			catch(Exception ex)
 			{
 				OpenErrorBox(ex);
+				result = new Result(30107, ResultSeverity.Error, "Error Initializing view in vendor catalog info viewer applet", ex);
 			}	
 			return result;
 		}
@@ -271,7 +273,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 						// rolls the transaction back.
 						if(result.IsSuccess)
 						{
-							vendorCatalog.CommitTransaction();
+							result = vendorCatalog.CommitTransaction();
 						}
 						else
 						{
@@ -287,6 +289,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 					{
 						OpenErrorBox(e);
 						vendorCatalog.RollBackTransaction();
+						result = new Result(30107, ResultSeverity.Error, "Error updating vendor catalog in vendor catalog info viewer applet", e);
 					}
 				}
 			}
@@ -334,8 +337,8 @@ namespace Welririx.Inventory.VendorPartCatalog
 						try
 						{
 							// Each selected row becomes a cross-reference, and AddUnique is
-							// expected to keep duplicates out; only the last row's result is
-							// checked afterward.
+							// expected to keep duplicates out; a row that fails to add fails the
+							// whole selection.
 							foreach(GridState.GridRow gr in gridState.SelectedRows)
 							{
 								IManufacturerCrossReference mcr = (IManufacturerCrossReference)ServerApplication.NewComponent(
@@ -351,7 +354,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 									mcr.AddedBy = this.CurrentUser.Employee.ToString();
 									mcr.AddedDateTime = System.DateTime.Now;									
 								}
-								result = vendorCatalog.VendorParts.AddUnique(mcr);								
+								result += vendorCatalog.VendorParts.AddUnique(mcr);								
 							}
 
 							if(result.IsSuccess)
