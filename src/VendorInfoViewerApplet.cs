@@ -52,7 +52,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 		#region InfoViewerApplet overrides
 
 		/// <summary>
-		/// Default values when creating an compList.
+		/// Default values when creating a component.
 		/// </summary>
 		/// <returns></returns>
 		protected override Result SetDefaultValues()
@@ -221,7 +221,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 		}
 
 		/// <summary>
-		/// Override to handle the CleanUpState() after current compList setting is saved.
+		/// Override to handle the CleanUpState() after current component setting is saved.
 		/// </summary>
 		/// <param name="val"></param>
 		/// <param name="windowClosed"></param>
@@ -235,7 +235,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 		}
 
 		/// <summary>
-		/// Override to handle the CleanUpState() after current compList setting is saved.
+		/// Override to handle the CleanUpState() after current component setting is saved.
 		/// </summary>
 		/// <param name="val"></param>
 		/// <param name="windowClosed"></param>

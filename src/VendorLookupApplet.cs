@@ -156,7 +156,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 					Welririx.Core.Data.DBParameterCollection parameters = new Welririx.Core.Data.DBParameterCollection(); 
 					parameters.Add("@VendorPartNo",myVendorCatalog.VendorPartNumber);
 					string qry="";
-					short y=0;
+					short maxDeleted=0;
 					// Example: if rows for this part number already hold Deleted values 0 and 2,
 					// the new value is 3, so each deleted copy gets its own number while live
 					// entries keep 0.
@@ -170,10 +170,10 @@ namespace Welririx.Inventory.VendorPartCatalog
 							// A null max yields an empty string here and Int16.Parse throws, so
 							// this relies on the loaded entry's own row being returned by the
 							// query.
-							y = Int16.Parse(row["MaxDeleted"].ToString());
+							maxDeleted = Int16.Parse(row["MaxDeleted"].ToString());
 						}
 					}
-					myVendorCatalog.IsDeleted = y;
+					myVendorCatalog.IsDeleted = maxDeleted;
 
 					myVendorCatalog.VendorParts.Load();
 					// Children are removed before the parent update so both succeed or roll back
@@ -279,8 +279,8 @@ namespace Welririx.Inventory.VendorPartCatalog
 
 		public Result OpenPartPopup() 
 		{
-			string nvcNounOpen =  GetControlValueContaining(VContext.SourceID).ToString();
-			return CallChildApplet("Welririx.Inventory.Setup.PartPopupApplet", new EventDelegate(ReturnFromPartPopup),  nvcNounOpen );
+			string partNumber =  GetControlValueContaining(VContext.SourceID).ToString();
+			return CallChildApplet("Welririx.Inventory.Setup.PartPopupApplet", new EventDelegate(ReturnFromPartPopup),  partNumber );
 		}
 
 		public Result ReturnFromPartPopup(params object[] parameters) 
@@ -301,9 +301,9 @@ namespace Welririx.Inventory.VendorPartCatalog
 		public Result OnVendorPopup() 
 		{
 			Result myResult = Result.Success;
-			string nvcNounOpen = (string)GetControlValueContaining("ebVendor");
+			string vendorCode = (string)GetControlValueContaining("ebVendor");
 
-			myResult = CallChildApplet("Welririx.Resources.VendorPopupApplet", new EventDelegate(OnVendorPopupClosed),  nvcNounOpen);
+			myResult = CallChildApplet("Welririx.Resources.VendorPopupApplet", new EventDelegate(OnVendorPopupClosed),  vendorCode);
 			return myResult;
 		}
 

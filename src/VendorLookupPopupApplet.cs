@@ -93,15 +93,15 @@ namespace Welririx.Inventory.VendorPartCatalog
 			// Vendor keys of 0 and 1 are not looked up, so no vendor code is prefilled for them.
 			if(m_VendorKey > 1)
 			{
-				IVendorCatalog myVendor = (IVendorCatalog)NewComponent("Welririx.Inventory.VendorCatalog");
-				myVendor.Vendor.VendorKey = m_VendorKey;
-				myResult += myVendor.Vendor.LoadByKey();
+				IVendorCatalog myVendorCatalog = (IVendorCatalog)NewComponent("Welririx.Inventory.VendorCatalog");
+				myVendorCatalog.Vendor.VendorKey = m_VendorKey;
+				myResult += myVendorCatalog.Vendor.LoadByKey();
 				if(myResult.IsSuccess)
 				{
 					EditBox swCtrl = (EditBox)FindControl("SearchEdit_ebVendor");
 					if (swCtrl != null)
 					{
-						swCtrl.Text = myVendor.Vendor.Code;					
+						swCtrl.Text = myVendorCatalog.Vendor.Code;					
 					}
 				}
 			}
@@ -175,8 +175,8 @@ namespace Welririx.Inventory.VendorPartCatalog
 
 		public Result OpenPartPopup() 
 		{
-			string nvcNounOpen =  GetControlValueContaining(VContext.SourceID).ToString();
-			return CallChildApplet("Welririx.Inventory.Setup.PartPopupApplet", new EventDelegate(ReturnFromPartPopup),  nvcNounOpen );
+			string partNumber =  GetControlValueContaining(VContext.SourceID).ToString();
+			return CallChildApplet("Welririx.Inventory.Setup.PartPopupApplet", new EventDelegate(ReturnFromPartPopup),  partNumber );
 		}
 
 		public Result ReturnFromPartPopup(params object[] parameters) 
@@ -195,9 +195,9 @@ namespace Welririx.Inventory.VendorPartCatalog
 		public Result OnVendorPopup() 
 		{
 			Result myResult = Result.Success;
-			string nvcNounOpen = (string)GetControlValueContaining("ebVendor");
+			string vendorCode = (string)GetControlValueContaining("ebVendor");
 
-			myResult = CallChildApplet("Welririx.Resources.VendorPopupApplet", new EventDelegate(OnVendorPopupClosed),  nvcNounOpen);
+			myResult = CallChildApplet("Welririx.Resources.VendorPopupApplet", new EventDelegate(OnVendorPopupClosed),  vendorCode);
 			return myResult;
 		}
 

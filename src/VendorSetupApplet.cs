@@ -80,12 +80,12 @@ namespace Welririx.Inventory.VendorPartCatalog
                 // carry over the previous entry's fields, key or attached manufacturer parts.
                 if (result.IsSuccess)
                 {
-                    IVendorCatalog col = (IVendorCatalog)ServerApplication.NewComponent("Welririx.Inventory.VendorCatalog", null, CurrentUser);
-                    if (col != null)
+                    IVendorCatalog comp = (IVendorCatalog)ServerApplication.NewComponent("Welririx.Inventory.VendorCatalog", null, CurrentUser);
+                    if (comp != null)
                     {
-                        CompList.Add(col, m_VENDORCATALOG);
-                        col.AddedBy = CurrentUser.Employee.ToString();
-                        col.AddedDateTime = DateTime.Now;
+                        CompList.Add(comp, m_VENDORCATALOG);
+                        comp.AddedBy = CurrentUser.Employee.ToString();
+                        comp.AddedDateTime = DateTime.Now;
                     }
                 }
             }
@@ -122,7 +122,7 @@ namespace Welririx.Inventory.VendorPartCatalog
                 if (result.IsSuccess && !result.IsNoDataFound)
                 {
                     // validation on VendorPart - they should be unique.
-                    IVendorCatalogCollection svr = (IVendorCatalogCollection)NewComponent("Welririx.Inventory.VendorCatalogCollection");
+                    IVendorCatalogCollection vendorCatalogs = (IVendorCatalogCollection)NewComponent("Welririx.Inventory.VendorCatalogCollection");
                     DBOperativeCollection ops = new DBOperativeCollection();
 
                     string BundleName = "Inventory";
@@ -135,7 +135,7 @@ namespace Welririx.Inventory.VendorPartCatalog
                     commonId = "VendorCatalog.IsDeleted";
                     ops.Add(new IDOperativeByCommonID(BundleName, commonId, ComparisonOperator.Equals, 0));
 
-                    result = svr.Load(ops);
+                    result = vendorCatalogs.Load(ops);
                     // Continues only when the lookup succeeded with no rows; a failed lookup or
                     // any matching row that is not deleted, for the same vendor code and vendor
                     // part number, blocks the save.
@@ -418,8 +418,8 @@ namespace Welririx.Inventory.VendorPartCatalog
         public Result OnVendorPopup()
         {
             Result result = Result.Success;
-            string co = (string)GetControlValueContaining("ebVendor");
-            result = CallChildApplet("Welririx.Resources.VendorPopupApplet", new EventDelegate(OnVendorPopupClosed), co);
+            string vendorCode = (string)GetControlValueContaining("ebVendor");
+            result = CallChildApplet("Welririx.Resources.VendorPopupApplet", new EventDelegate(OnVendorPopupClosed), vendorCode);
             return result;
         }
 
