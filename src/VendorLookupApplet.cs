@@ -73,7 +73,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 		public Result OnVendorPartDelete()
 		{
 			Result MyResult = Result.Success; 
-			System.Collections.ArrayList RetKeys = new System.Collections.ArrayList();
+			System.Collections.ArrayList RetKeys;
 
 			MyResult = GetVendorPartKeys(out RetKeys);
 
@@ -104,8 +104,7 @@ namespace Welririx.Inventory.VendorPartCatalog
 			Result myResult = Result.Success;
 			try
 			{
-				System.Collections.ArrayList Retkeys = new System.Collections.ArrayList();
-				Retkeys = (System.Collections.ArrayList)GetStateValue("DeletedKey");
+				System.Collections.ArrayList Retkeys = (System.Collections.ArrayList)GetStateValue("DeletedKey");
 
 				if(Retkeys.Count > 0)
 				{
