@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Welririx.Inventory.Tests
 {
-	/// <summary>VendorLookupApplet and VendorLookupPopupApplet started from the start page (jobs 15, 16, 17).</summary>
+	/// <summary>VendorLookupApplet and VendorLookupPopupApplet started from the start page.</summary>
 	[Collection("Site")]
 	public class LookupTests
 	{

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Welririx.Inventory.Tests
 {
-	/// <summary>ManufacturerPartLookupApplet opened from the setup screen (jobs 4, 5, 18, and 6 with rows).</summary>
+	/// <summary>ManufacturerPartLookupApplet opened from the setup screen.</summary>
 	[Collection("Site")]
 	public class ManufacturerLookupTests
 	{

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Welririx.Inventory.Tests
 {
-	/// <summary>VendorSetupApplet started from the start page (jobs 1, 2, 3, 6, 7, 8, 9).</summary>
+	/// <summary>VendorSetupApplet started from the start page.</summary>
 	[Collection("Site")]
 	public class SetupTests
 	{

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Welririx.Inventory.Tests
 {
-	/// <summary>VendorInfoViewerApplet opened from the setup screen (jobs 10 to 14).</summary>
+	/// <summary>VendorInfoViewerApplet opened from the setup screen.</summary>
 	[Collection("Site")]
 	public class ViewerTests
 	{
